@@ -1,0 +1,53 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+
+public class HealthSystem : MonoBehaviour
+{
+    [HideInInspector] public float maxHealth;
+    [HideInInspector] public float health;
+    [HideInInspector] public float regeneration;
+
+    public UnityEvent<bool> healthChanged;
+    public UnityEvent died;
+
+    void Start()
+    {
+        health = maxHealth;
+
+        StartCoroutine("Regen");
+    }
+
+    IEnumerator Regen()
+    {
+        while (health > 0)
+        {
+            health = Mathf.Min(health + regeneration * 0.1f, maxHealth);
+
+            yield return new WaitForSeconds(0.1f);
+        }
+    }
+
+    public void DealDamage(float damage)
+    {
+        healthChanged.Invoke(true);
+
+        health -= damage;
+        if (health <= 0)
+        {
+            Die();
+        }
+    }
+
+    public void Heal(float heal)
+    {
+        healthChanged.Invoke(false);
+        health = Mathf.Min(health + heal, maxHealth);
+    }
+
+    public void Die()
+    {
+        died.Invoke();
+    }
+}

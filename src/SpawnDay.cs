@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Day_", menuName = "Scriptable Objects/Spawn Day Setup")]
+public class SpawnDay : ScriptableObject
+{
+}
