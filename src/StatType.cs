@@ -1,0 +1,10 @@
+public enum StatType
+{
+    MaxHealth,
+    MoveSpeed,
+    Regeneration,
+    Damage,
+    DamageMultiplier,
+    CooldownReduction,
+    AoeMultiplier
+}
