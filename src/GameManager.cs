@@ -54,6 +54,7 @@ public class GameManager : MonoBehaviour
     public void NewDay()
     {
         uiManager.dayTime = 16f;
+        uiManager.ChangeTime(0f);
         uiManager.ToggleCityPanel(true);
 
         day++;

@@ -34,7 +34,7 @@ public class HealthSystem : MonoBehaviour
         healthChanged.Invoke(true);
 
         health -= damage;
-        if (health <= 0)
+        if (health <= 0 && health + damage > 0)
         {
             Die();
         }

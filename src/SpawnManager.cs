@@ -11,6 +11,7 @@ public class SpawnManager : MonoBehaviour
     [SerializeField] float spawnDistance = 50f;
     public UnityEvent nightFinished = new UnityEvent();
     public int enemiesLeft;
+    int wavesLeft;
 
     // Start is called before the first frame update
 
@@ -27,7 +28,7 @@ public class SpawnManager : MonoBehaviour
         int totalStrongs = Mathf.FloorToInt(Mathf.Pow(Mathf.Max(0, day - 5), 0.57f) * 3);
 
         Debug.Log($"Starting night {day} with parameters:\n    Waves {totalWaves}, Weaks {totalWeaks}, Mids {totalMids}, Strongs {totalStrongs}");
-        enemiesLeft = totalStrongs + totalMids + totalWeaks;
+        wavesLeft = totalWaves;
 
         for (int wave = 1; wave <= totalWaves; wave++)
         {
@@ -36,8 +37,9 @@ public class SpawnManager : MonoBehaviour
             int duration = Mathf.Max(1, Mathf.FloorToInt(totalWaves / 5));
             int dist = 1 - Mathf.Min(1, wave % Mathf.FloorToInt(totalWaves / duration));
             int strongsInWave = Mathf.FloorToInt(totalStrongs / duration) * dist;
-            int midsInWave = Mathf.FloorToInt(totalMids / totalWaves * multiplier);
-            int weaksInWave = Mathf.FloorToInt(totalWeaks / totalWaves * multiplier);
+            int midsInWave = Mathf.FloorToInt((float)totalMids / totalWaves * multiplier);
+            int weaksInWave = Mathf.FloorToInt((float)totalWeaks / totalWaves * multiplier);
+            wavesLeft--;
             SpawnWave(weaksInWave, midsInWave, strongsInWave);
 
             yield return new WaitForSeconds(waveDelay);
@@ -54,6 +56,7 @@ public class SpawnManager : MonoBehaviour
     void SpawnWave(int weaks, int mids, int strongs)
     {
         Debug.Log("--Wave spawn started");
+        enemiesLeft += weaks + mids + strongs;
         Vector3 direction = Quaternion.AngleAxis(Random.Range(0, 360), Vector3.up) * Vector3.forward;
         Vector3 position;
 
@@ -98,7 +101,7 @@ public class SpawnManager : MonoBehaviour
         enemiesLeft--;
         Debug.Log($"Unit died. {enemiesLeft} left");
 
-        if (enemiesLeft <= 0)
+        if (enemiesLeft <= 0 && wavesLeft == 0)
         {
             nightFinished.Invoke();
         }
