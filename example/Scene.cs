@@ -238,6 +238,6 @@ public class Scene
         PlayerController player = gameManager.player;
         UIManager ui = gameManager.uiManager;
         Enemy[] enemies = Object.FindObjectsByType<Enemy>();
-        return FormattableString.Invariant($"[{Time.time:F2}s] day {gameManager.day}, clock \"{Get<TextMeshProUGUI>(ui, "clock").text.Replace('\n', ' ')}\", city panel {(Get<GameObject>(ui, "cityPanel").activeSelf ? "shown" : "hidden")}, player at {player.transform.position}, health {player.healthSystem.health:F1}/{player.healthSystem.maxHealth:F1}, health bar {Get<Image>(ui, "healthBar").fillAmount:F2}, damage {player.damage:F1}, speed {player.moveSpeed:F1}, enemies {enemies.Length} with {enemies.Sum(e => e.healthSystem.health):F0} health");
+        return FormattableString.Invariant($"[{Time.time:F2}s] day {gameManager.day}, clock \"{Get<TextMeshProUGUI>(ui, "clock").text.Replace('\n', ' ')}\", city panel {(Get<GameObject>(ui, "cityPanel").activeSelf ? "shown" : "hidden")}, player at {player.transform.position}, health {player.healthSystem.health:F1}/{player.healthSystem.maxHealth:F1}, health bar {Get<Image>(ui, "healthBar").fillAmount:F2}, damage {player.damage:F1}, speed {player.moveSpeed:F1}, enemies {enemies.Length} with {enemies.Sum(e => e.healthSystem.health):F0} health, cooldown bars {string.Join(" ", player.GetComponentsInChildren<SkillSlot>().Select(s => Get<Image>(s, "cooldownBar").fillAmount.ToString("F2", CultureInfo.InvariantCulture)))}");
     }
 }

@@ -36,6 +36,7 @@ public class GameManager : MonoBehaviour
         uiManager = uiObject.GetComponent<UIManager>();
 
         spawnManager.nightFinished.AddListener(NewDay);
+        player.healthSystem.died.AddListener(GameOver);
         spawnManager.StartNight();
 
         uiManager.ToggleCityPanel(false);
@@ -62,6 +63,7 @@ public class GameManager : MonoBehaviour
 
     public void GameOver()
     {
-
+        Debug.Log("Game over");
+        Time.timeScale = 0f;
     }
 }

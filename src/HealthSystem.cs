@@ -31,9 +31,9 @@ public class HealthSystem : MonoBehaviour
 
     public void DealDamage(float damage)
     {
+        health -= damage;
         healthChanged.Invoke(true);
 
-        health -= damage;
         if (health <= 0 && health + damage > 0)
         {
             Die();
@@ -42,8 +42,8 @@ public class HealthSystem : MonoBehaviour
 
     public void Heal(float heal)
     {
-        healthChanged.Invoke(false);
         health = Mathf.Min(health + heal, maxHealth);
+        healthChanged.Invoke(false);
     }
 
     public void Die()

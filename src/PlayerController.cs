@@ -134,13 +134,16 @@ public class PlayerController : Unit
             if (item.param.itemName == newItem.itemName)
             {
                 item.count++;
+                CalculateStats();
                 return true;
             }
         }
 
         Item addItem = new Item();
         addItem.param = newItem;
+        addItem.count = 1;
         items.Add(addItem);
+        CalculateStats();
 
         return true;
     }

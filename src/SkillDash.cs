@@ -8,5 +8,6 @@ public class SkillDash : Skill
     protected override void SkillAction()
     {
         owner.StartDash(duration, speedFactor);
+        castFinished.Invoke();
     }
 }

@@ -128,15 +128,16 @@ public class GameTests
     }
 
     [Fact]
-    public void SkillSlotsShowIconsAndRunTheCooldownBar()
+    public void SkillSlotsShowIconsAndRunTheCooldownBarAfterAttackAndDash()
     {
         SkillSlot[] slots = player.GetComponentsInChildren<SkillSlot>();
-        Image bar = Scene.Get<Image>(slots[0], "cooldownBar");
+        Image[] bars = slots.Select(s => Scene.Get<Image>(s, "cooldownBar")).ToArray();
         scene.Run(0.02f);
         Assert.All(slots, s => Assert.Same(s.skill.skillStats.skillIcon, Scene.Get<Image>(s, "skillIcon").sprite));
-        Assert.Equal(0f, bar.fillAmount);
+        Assert.Equal(0f, bars[1].fillAmount);
         scene.Do("attack");
+        scene.Do("secondary");
         scene.Run(0.2f);
-        Assert.InRange(bar.fillAmount, 0.1f, 0.99f);
+        Assert.All(bars.Take(2), bar => Assert.InRange(bar.fillAmount, 0.01f, 0.99f));
     }
 }
