@@ -57,10 +57,10 @@ public class Scene
 
     static FieldInfo Field(object target, string name)
     {
-        Type type = target.GetType();
-        while (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
-            type = type.BaseType;
-        return type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        FieldInfo field = null;
+        for (Type type = target.GetType(); field == null; type = type.BaseType)
+            field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        return field;
     }
 
     public static T Get<T>(object target, string name) => (T)Field(target, name).GetValue(target);
@@ -207,7 +207,8 @@ public class Scene
                 Run(Number(1));
                 break;
             case "move":
-                input.actions["Move"].Actuate(new Vector2(Number(1), Number(2)), Number(1) != 0f || Number(2) != 0f);
+                Vector2 stick = new Vector2(Number(1), Number(2));
+                input.actions["Move"].Actuate(stick, stick.x != 0f || stick.y != 0f);
                 break;
             case "look":
                 input.actions["Look"].Actuate(new Vector2(Number(1), Number(2)), true);

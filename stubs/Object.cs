@@ -178,7 +178,7 @@ public class MonoBehaviour : Behaviour
 // null and WaitForEndOfFrame wait a frame, WaitForSeconds game time; ends with its object.
 public class Coroutine
 {
-    internal readonly MonoBehaviour owner;
+    readonly MonoBehaviour owner;
     readonly IEnumerator routine;
     int frame;
     float time;
@@ -210,7 +210,7 @@ public static class Engine
     internal static readonly List<Coroutine> coroutines = new();
     static readonly Dictionary<(Type, string), MethodInfo> messages = new();
 
-    // Unloads the scene: every object is destroyed and time starts again.
+    // Unloads the scene and starts time again.
     public static void Clear()
     {
         objects.SelectMany(o => o.components.Append<Object>(o)).ToList().ForEach(o => o.destroyed = true);
@@ -254,7 +254,6 @@ public static class Engine
             }
         }
         doomed.Clear();
-        coroutines.RemoveAll(c => c.owner.destroyed);
     }
 
     static MonoBehaviour[] Enabled() => Object.FindObjectsByType<MonoBehaviour>().Where(b => b.enabled).ToArray();

@@ -47,8 +47,10 @@ public class CharacterController : Collider
 
 public static class Physics
 {
+    static IEnumerable<Collider> On(int layerMask) => Object.FindObjectsByType<Collider>().Where(c => (layerMask & 1 << c.gameObject.layer) != 0);
+
     internal static IEnumerable<Collider> Overlap(Vector3 center, float radius, int layerMask) =>
-        Object.FindObjectsByType<Collider>().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Vector3.Distance(c.transform.position, center) <= radius + c.radius);
+        On(layerMask).Where(c => Vector3.Distance(c.transform.position, center) <= radius + c.radius);
 
     // A ray hits the floor only.
     public static bool Raycast(Ray ray, out RaycastHit hit)
@@ -63,14 +65,13 @@ public static class Physics
         Hits(Overlap(origin, radius, layerMask));
 
     public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance, int layerMask) =>
-        Hits(Object.FindObjectsByType<Collider>().Where(c =>
+        Hits(On(layerMask).Where(c =>
         {
             Vector3 local = Quaternion.Inverse(orientation) * (c.transform.position - center);
-            return (layerMask & 1 << c.gameObject.layer) != 0 && Mathf.Abs(local.x) <= halfExtents.x + c.radius
-                && Mathf.Abs(local.y) <= halfExtents.y + c.radius && Mathf.Abs(local.z) <= halfExtents.z + c.radius;
+            return Mathf.Abs(local.x) <= halfExtents.x + c.radius && Mathf.Abs(local.y) <= halfExtents.y + c.radius && Mathf.Abs(local.z) <= halfExtents.z + c.radius;
         }));
 
-    static RaycastHit[] Hits(IEnumerable<Collider> colliders) => colliders.Select(c => new RaycastHit { point = c.transform.position, collider = c }).ToArray();
+    static RaycastHit[] Hits(IEnumerable<Collider> colliders) => colliders.Select(c => new RaycastHit { collider = c }).ToArray();
 }
 
 // A top-down camera: screen x along world x, screen y along z.

@@ -61,10 +61,6 @@ namespace UnityEngine.InputSystem
         object value;
         bool actuated, enabled = true;
 
-        public InputAction(string name) => this.name = name;
-
-        public string name { get; }
-
         public event Action<CallbackContext> started, performed, canceled;
 
         public T ReadValue<T>() where T : struct => enabled && value is T read ? read : default;
@@ -106,7 +102,7 @@ namespace UnityEngine.InputSystem
 
         public InputAction this[string actionName] => actions[actionName];
 
-        public InputAction AddAction(string name) => actions[name] = new InputAction(name);
+        public InputAction AddAction(string name) => actions[name] = new InputAction();
     }
 
     public class PlayerInput : MonoBehaviour
