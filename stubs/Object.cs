@@ -213,10 +213,9 @@ public static class Engine
     // Unloads the scene and starts time again.
     public static void Clear()
     {
-        objects.SelectMany(o => o.components.Append<Object>(o)).ToList().ForEach(o => o.destroyed = true);
-        objects.Clear();
+        doomed.AddRange(objects);
+        Sweep();
         pending.Clear();
-        doomed.Clear();
         coroutines.Clear();
         Time.time = 0f;
         Time.timeScale = 1f;
@@ -243,6 +242,12 @@ public static class Engine
             if (coroutine.Due && !coroutine.Step())
                 coroutines.Remove(coroutine);
         }
+        Sweep();
+    }
+
+    // Takes the doomed objects and their children out of the world.
+    static void Sweep()
+    {
         foreach (GameObject gone in doomed)
         {
             gone.transform.SetParent(null);
