@@ -116,7 +116,8 @@ public class PlayerController : Unit
 
             case "Gamepad":
 
-                transform.rotation = Quaternion.LookRotation(moveDirection.normalized);
+                if (moveDirection.x != 0f || moveDirection.z != 0f)
+                    transform.rotation = Quaternion.LookRotation(new Vector3(moveDirection.x, 0f, moveDirection.z));
 
                 break;
         }

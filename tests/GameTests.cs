@@ -47,8 +47,10 @@ public class GameTests
         scene.Do("scheme Gamepad");
         scene.Do("move -1 0");
         scene.Run(0.1f);
-        Vector3 facing = player.transform.rotation * Vector3.forward;
-        Assert.True(facing.x < -0.1f && Mathf.Abs(facing.z) < 0.01f);
+        Assert.Equal(-1f, (player.transform.rotation * Vector3.forward).x, 0.01f);
+        scene.Do("move 0 0");
+        scene.Run(0.1f);
+        Assert.Equal(-1f, (player.transform.rotation * Vector3.forward).x, 0.01f);
     }
 
     [Fact]
